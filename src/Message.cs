@@ -8,6 +8,9 @@
  * on the other. All three constructors turn on lazy loading, so those links fill themselves from
  * the database on first access.
  */
+[assembly: global::System.Data.Objects.DataClasses.EdmSchemaAttribute()]
+[assembly: global::System.Data.Objects.DataClasses.EdmRelationshipAttribute("MessageBoardModel", "FK_Votes_Messages", "Messages", global::System.Data.Metadata.Edm.RelationshipMultiplicity.One, typeof(MessageBoard.DAL.Message), "Votes", global::System.Data.Metadata.Edm.RelationshipMultiplicity.Many, typeof(MessageBoard.DAL.Vote), true)]
+
 namespace MessageBoard.DAL
 {
     #region Contexts
