@@ -71,6 +71,18 @@ namespace MessageBoard.Tests
             }
         }
 
+        static void AssertRefusedOnSave(params Vote[] votes)
+        {
+            using (MessageBoardEntities board = new MessageBoardEntities())
+            {
+                foreach (Vote vote in votes)
+                {
+                    board.AddToVotes(vote);
+                }
+                Assert.Throws<UpdateException>(() => board.SaveChanges());
+            }
+        }
+
         [Fact]
         public void EveryConstructorOpensTheSameBoardWithLazyLoading()
         {
@@ -214,28 +226,15 @@ namespace MessageBoard.Tests
         public void SecondVoteFromTheSameVoterIsRefused()
         {
             PostWithVotes();
-            using (MessageBoardEntities board = new MessageBoardEntities())
-            {
-                board.AddToVotes(Vote.CreateVote(1, "10.0.0.9", Time, true));
-                board.AddToVotes(Vote.CreateVote(1, "10.0.0.9", Time, false));
-                Assert.Throws<UpdateException>(() => board.SaveChanges());
-            }
-            using (MessageBoardEntities board = new MessageBoardEntities())
-            {
-                board.AddToVotes(Vote.CreateVote(1, "10.0.0.1", Time, false));
-                Assert.Throws<UpdateException>(() => board.SaveChanges());
-            }
+            AssertRefusedOnSave(Vote.CreateVote(1, "10.0.0.9", Time, true), Vote.CreateVote(1, "10.0.0.9", Time, false));
+            AssertRefusedOnSave(Vote.CreateVote(1, "10.0.0.1", Time, false));
         }
 
         [Fact]
         public void VoteForAMissingMessageIsRefusedByTheForeignKey()
         {
             PostWithVotes();
-            using (MessageBoardEntities board = new MessageBoardEntities())
-            {
-                board.AddToVotes(Vote.CreateVote(99, "10.0.0.1", Time, true));
-                Assert.Throws<UpdateException>(() => board.SaveChanges());
-            }
+            AssertRefusedOnSave(Vote.CreateVote(99, "10.0.0.1", Time, true));
         }
 
         [Fact]
